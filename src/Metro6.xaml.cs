@@ -1,0 +1,16 @@
+using System.Windows;
+using System.Windows.Controls;
+using Microsoft.Phone.Controls;
+
+namespace MetroOfBeijing
+{
+    public partial class Metro6 : PhoneApplicationPage
+    {
+        // Constructor
+        public Metro6()
+        {
+            // The page has no code of its own; title and text come only from the XAML.
+            InitializeComponent();
+        }
+    }
+}
