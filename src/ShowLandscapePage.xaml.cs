@@ -63,13 +63,13 @@ namespace MetroOfBeijing
         protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             base.OnNavigatedTo(e);
-            // If the picUri key is absent, the string stays empty and the Uri is built from it.
+            // If the picUri key is absent, TryGetValue gives null and the Uri is built from an empty string.
             string uriStr = string.Empty;
             //得到跳转时页面传递的值
             this.NavigationContext.QueryString.TryGetValue("picUri", out uriStr);
 
             //根据uri的字符串得到uri
-            this.imageUri = new Uri(uriStr, UriKind.RelativeOrAbsolute);
+            this.imageUri = new Uri(uriStr ?? string.Empty, UriKind.RelativeOrAbsolute);
             //设置要显示的图片
             this.image1.Source = new BitmapImage(this.imageUri);
         }
