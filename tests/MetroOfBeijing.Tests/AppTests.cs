@@ -105,5 +105,38 @@ namespace MetroOfBeijing.Tests
             Assert.Equal(0, Run("go /ShowLandscapePage.xaml\n"));
             Assert.Equal("", ((Image)Page.FindName("image1")).Source.UriSource.OriginalString);
         }
+
+        [Fact]
+        public void MetroPage_OpensByItsUri_BackReturns_AndBackOnTheFirstPageCloses()
+        {
+            Run("go /Metro7.xaml\n");
+            Assert.IsType<Metro7>(Page);
+            Assert.IsType<TextBlock>(Page.FindName("introTextBlock"));
+
+            Run("go /Metro7.xaml\nback\n");
+            Assert.IsType<MainPage>(Page);
+
+            var app = new App();
+            bool closed = false;
+            PhoneApplicationService.Current.Closing += (sender, e) => closed = true;
+            Assert.Equal(0, Run("back\ngo /Metro7.xaml\n", app));
+            Assert.True(closed);
+            Assert.IsType<MainPage>(Page);
+        }
+
+        [Fact]
+        public void FailedNavigation_ReachesUnhandledException_AndEndsTheApp()
+        {
+            var app = new App();
+            Exception failed = null, unhandled = null;
+            app.RootFrame.NavigationFailed += (sender, e) => failed = e.Exception;
+            app.UnhandledException += (sender, e) => unhandled = e.ExceptionObject;
+
+            Assert.Equal(1, Run("go /NoSuchPage.xaml\ngo /Metro7.xaml\n", app));
+            Assert.NotNull(failed);
+            Assert.Same(failed, unhandled);
+            Assert.Contains("/NoSuchPage.xaml", screen);
+            Assert.IsType<MainPage>(Page);
+        }
     }
 }
