@@ -27,13 +27,13 @@ namespace Phone
 
         public static int Main()
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             return Run(new MetroOfBeijing.App(), Console.In);
         }
 
         // Runs the app until the end of input or until Back closes it; 1 where an error is left unhandled.
         public static int Run(Application app, TextReader input)
         {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             string manifest = Path.Combine(app.Folder, "Properties", "WMAppManifest.xml");
             string first = XDocument.Load(manifest).Descendants().First(e => e.Name.LocalName == "DefaultTask").Attribute("NavigationPage").Value;
             PhoneApplicationFrame frame = app.Frame;
@@ -80,8 +80,7 @@ namespace Phone
         {
             var page = (PhoneApplicationPage)frame.Content;
             double x = 0, y = 0;
-            bool pair = words.Length == 3 && double.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-                && double.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y);
+            bool pair = words.Length == 3 && double.TryParse(words[1], out x) && double.TryParse(words[2], out y);
             switch (words[0])
             {
                 case "tap":
