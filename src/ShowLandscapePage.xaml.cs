@@ -77,12 +77,16 @@ namespace MetroOfBeijing
         private void ApplicationBarIconButton_Click(object sender, EventArgs e)
         {
             //保存图片的代码
-            MediaLibrary mediaLibrary = new MediaLibrary();
-            // The Uri must name a resource packaged with the app, since it is read back through
-            // Application.GetResourceStream.
-            System.Windows.Resources.StreamResourceInfo stream = Application.GetResourceStream(this.imageUri);
-            // Every save uses the same picture name.
-            Microsoft.Xna.Framework.Media.Picture p = mediaLibrary.SavePicture("picName", stream.Stream);
+            Microsoft.Xna.Framework.Media.Picture p;
+            using (MediaLibrary mediaLibrary = new MediaLibrary())
+            {
+                // The Uri must name a resource packaged with the app, since it is read back through
+                // Application.GetResourceStream.
+                System.Windows.Resources.StreamResourceInfo stream = Application.GetResourceStream(this.imageUri);
+                // Every save uses the same picture name.
+                using (stream.Stream)
+                    p = mediaLibrary.SavePicture("picName", stream.Stream);
+            }
 
             if (null != p)
             {
