@@ -100,7 +100,7 @@ namespace MetroOfBeijing
         // Do not add any additional code to this method
         private void InitializePhoneApplication()
         {
-            // The constructor is the only caller shown; the flag makes any second call a no-op so
+            // The constructor is the only caller; the flag makes any second call a no-op so
             // RootFrame and its handlers are not created twice.
             if (phoneApplicationInitialized)
                 return;
